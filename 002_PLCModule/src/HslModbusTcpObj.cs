@@ -162,7 +162,8 @@ namespace PLCModule
             get { return MB_ReadData; }
         }
         /// <summary>
-        /// Not assigned anywhere in this class.
+        /// strWriteResult is not assigned anywhere in this class; strReadResult holds the value of
+        /// the last successful single read, as text.
         /// </summary>
         public static string strWriteResult = "";
         public static string strReadResult = "";
@@ -178,6 +179,7 @@ namespace PLCModule
         {
             if (result.IsSuccess)
             {
+                strReadResult = result.Content.ToString();
             }
             else
             {
