@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using LansaTec;
 using PlcSimulator;
 using Xunit;
 
@@ -15,6 +17,9 @@ namespace Tests
 
         public PlcFixture()
         {
+            // Tests run in the test host's own domain, whose base directory is the host's folder:
+            // point the settings at the Config.ini shipped beside BaseFunction.dll.
+            ConfigDfn.strConfigFile = Path.Combine(Path.GetDirectoryName(typeof(ConfigDfn).Assembly.Location), "Config", "Config.ini");
             modbus.Start();
             s7.Start();
         }

@@ -1,10 +1,7 @@
-using LansaTec.DAL;
 using HslCommunication;
 using HslCommunication.Core;
 using HslCommunication.ModBus;
-using HslCommunication.Profinet.Omron;
 using PLCModule;
-using PLCModule.OmronFinsNet;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Windows.Forms;
