@@ -384,13 +384,13 @@ namespace LansaTec
             try
             {
                 // 地址从1开始
-                if ((ushort)StartAddr > 0)
+                if (Convert.ToUInt16(StartAddr) > 0)
                 {
                     if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
                     {
                         if (HslModbusTcpObj.bConnected)
                         {
-                            ushort iAddr = (ushort)StartAddr;
+                            ushort iAddr = Convert.ToUInt16(StartAddr);
                             return HslModbusTcpObj.WriteString(iAddr.ToString(), Value);
                         }
                     }
@@ -409,13 +409,13 @@ namespace LansaTec
             try
             {
                 // 地址从1开始
-                if ((ushort)StartAddr > 0)
+                if (Convert.ToUInt16(StartAddr) > 0)
                 {
                     if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
                     {
                         if (HslModbusTcpObj.bConnected)
                         {
-                            ushort iAddr = (ushort)StartAddr;
+                            ushort iAddr = Convert.ToUInt16(StartAddr);
                             return HslModbusTcpObj.WriteString(iAddr.ToString(), Value, length);
                         }
                     }
@@ -439,9 +439,8 @@ namespace LansaTec
             {
                 PositiveSequence = ConfigPlc.bPositiveAequence;
 
-                // This overload unboxes to int, unlike the string and double overloads, which
-                // expect ushort.
-                if ((int)StartAddr > 0)
+                // Convert accepts the boxed int of GetAddr_W and the boxed ushort of WriteIntoPLC.
+                if (Convert.ToInt32(StartAddr) > 0)
                 {
                     if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
                     {
@@ -467,7 +466,7 @@ namespace LansaTec
             try
             {
                 PositiveSequence = ConfigPlc.bPositiveAequence;
-                if ((ushort)StartAddr > 0)
+                if (Convert.ToUInt16(StartAddr) > 0)
                 {
                     if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
                     {
@@ -499,8 +498,7 @@ namespace LansaTec
         {
             try
             {
-                // Under Modbus GetAddr_W returns a boxed int, which the ushort cast in the
-                // overload it calls rejects, so that call returns false.
+                // Under Modbus GetAddr_W returns a boxed int, which the overload it calls converts.
                 object StartAddr = PlcObject.GetAddr_W(StartAddrName);
 
                 return WritePlcValue(StartAddr, Value, PositiveSequence);
@@ -520,8 +518,8 @@ namespace LansaTec
                 object StartAddr = PlcObject.GetAddr_W(StartAddrName);
 
 
-                // The boxed int from GetAddr_W matches the int cast in the float overload, so this
-                // path reaches WriteFloat.
+                // The boxed int from GetAddr_W is converted by the float overload, so this path
+                // reaches WriteFloat.
                 return WritePlcValue(StartAddr, Value, ConfigPlc.bPositiveAequence);
             }
             catch (Exception ex)
@@ -682,9 +680,7 @@ namespace LansaTec
 
 
                 int iTempAddr = GetIntFromString(strAddr[1]);
-                // This logs only when the address parses as 0, whereas the other readers log on
-                // -1.
-                if (0 == iTempAddr)
+                if (-1 == iTempAddr)
                     MyBase.TraceWriteLine("获取PLC读地址出错：名字=" + strName + ", 地址=" + strAddr[1]);
             }
             else
@@ -919,8 +915,8 @@ namespace LansaTec
         #endregion
 
         /// <summary>
-        /// This always returns false, even after a successful read; the result refreshes
-        /// ReadDataBytes, which the buffer readers above rely on.
+        /// Returns whether the read succeeded; the result refreshes ReadDataBytes, which the
+        /// buffer readers above rely on.
         /// </summary>
         static public bool PlcReadBuffer(int StartAddr, int Length)
         {
@@ -928,19 +924,17 @@ namespace LansaTec
             {
                 if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
                 {
-                    HslModbusTcpObj.ReadDatas(StartAddr.ToString(), (ushort)Length);
+                    return HslModbusTcpObj.ReadDatas(StartAddr.ToString(), (ushort)Length);
                 }
                 else if(ConfigPlc.PlcType == ConfigDfn.S7_1200_PLC)
                 {
-                    HslSiemensS7Obj.ReadDatas(StartAddr.ToString(), (ushort)Length);
+                    return HslSiemensS7Obj.ReadDatas(PlcAddrSetup.GetS7WriteAddr(StartAddr.ToString()), (ushort)Length);
                 }
             }
             catch (Exception ex)
             {
-                // The log reports the configured StartAddr and Length, not the arguments actually
-                // passed in.
-                MyBase.TraceWriteLine("读PLC数据出错：StartAddr=" + PlcAddrSetup.StartAddr.ToString() +
-                    ",长度=" + PlcAddrSetup.Length.ToString() +
+                MyBase.TraceWriteLine("读PLC数据出错：StartAddr=" + StartAddr.ToString() +
+                    ",长度=" + Length.ToString() +
                     "\r\n ex=" + ex.ToString());
             }
 
@@ -1149,20 +1143,18 @@ namespace LansaTec
                                             PlcWriteInt((int)data.WriteAddr, int.Parse(sValue));
                                             break;
                                         }
+                                    case "single":
                                     case "float":
                                         {
-                                            // Convert.ToUInt16 hands the overload a boxed ushort,
-                                            // and that overload casts to int, so the unboxing
-                                            // fails and the float is never written; only the trace
-                                            // log records it.
+                                            // A float's type name is "Single". Convert.ToUInt16
+                                            // hands the overload a boxed ushort, which it converts.
                                             WritePlcValue(Convert.ToUInt16(data.WriteAddr), ((float)data.WriteValue), true);
                                             break;
                                         }
                                     case "double":
                                         {
-                                            // The double overload casts to ushort, so this boxed
-                                            // ushort unboxes correctly, unlike the float case just
-                                            // above.
+                                            // The double overload converts this boxed ushort, as
+                                            // the float case above does.
                                             WritePlcValue(Convert.ToUInt16(data.WriteAddr), ((double)data.WriteValue), true);
                                             break;
                                         }
