@@ -562,10 +562,7 @@ namespace BaseFunction
             /// </summary>
             public static int XtoD(string instr)
             {
-                // The input string is never read; the result is always 255.
-                int senDec = Convert.ToInt32("FF", 16);
-                int myBi = Convert.ToInt32("1100", 2);
-                int myOct = Convert.ToInt32("12", 8);
+                int senDec = Convert.ToInt32(instr, 16);
                 return senDec;
             }
         }

@@ -77,16 +77,14 @@ namespace BaseFunction
         /// </summary>
         public static void WriteInt(string path, string section, string key, int value = 0)
         {
-            // ReadString drops the comment part, so this rebuilds the comment from that value
-            // alone and any text after the first ';' is lost; later ';' separators are also
-            // removed.
-            string strInfo = ReadString(path, section, key);
+            // The stored value is read whole, so everything after the first ';' is kept as it was.
+            string strInfo = ReadWholeString(path, section, key);
             string[] infos = strInfo.Split(';');
             string strPara = ";";
             if (infos.Length > 1)
             {
                 for (int i = 1; i < infos.Length; i++)
-                    strPara = strPara + infos[i];
+                    strPara = strPara + (i > 1 ? ";" : "") + infos[i];
                 strInfo = value.ToString() + strPara;
             }
             else
@@ -98,13 +96,13 @@ namespace BaseFunction
 
         public static void WriteDouble(string path, string section, string key, double value = 0)
         {
-            string strInfo = ReadString(path, section, key);
+            string strInfo = ReadWholeString(path, section, key);
             string[] infos = strInfo.Split(';');
             string strPara = ";";
             if (infos.Length > 1)
             {
                 for (int i = 1; i < infos.Length; i++)
-                    strPara = strPara + infos[i];
+                    strPara = strPara + (i > 1 ? ";" : "") + infos[i];
                 strInfo = value.ToString() + strPara;
             }
             else
@@ -118,13 +116,13 @@ namespace BaseFunction
         {
             // Bools are stored as 1 and 0 so ReadBool and ReadInt can parse them.
             string boolvalue = value ? "1" : "0";
-            string strInfo = ReadString(path, section, key);
+            string strInfo = ReadWholeString(path, section, key);
             string[] infos = strInfo.Split(';');
             string strPara = ";";
             if (infos.Length > 1)
             {
                 for (int i = 1; i < infos.Length; i++)
-                    strPara = strPara + infos[i];
+                    strPara = strPara + (i > 1 ? ";" : "") + infos[i];
                 strInfo = boolvalue + strPara;
             }
             else
@@ -138,6 +136,16 @@ namespace BaseFunction
         #endregion
 
         #region 读取下位机设置
+        /// <summary>
+        /// The stored value with its ';' comment, as the write helpers need it.
+        /// </summary>
+        private static string ReadWholeString(string path, string section, string key)
+        {
+            System.Text.StringBuilder temp = new System.Text.StringBuilder(255);
+            GetPrivateProfileString(section, key, "", temp, 255, path);
+            return temp.ToString();
+        }
+
         public static string ReadString(string path, string section, string key)
         {
             System.Text.StringBuilder temp = new System.Text.StringBuilder(255);

@@ -1,3 +1,4 @@
+using SpeechLib;
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -29,6 +30,7 @@ namespace BaseFunction
 
         public static void SpVoicePlay(string FileName)
         {
+            new SpVoice().Speak(FileName, SpeechVoiceSpeakFlags.SVSFIsFilename);
         }
         public static void Beep(int frequency,int duration)//声音提示
         {
