@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -20,9 +21,15 @@ namespace Tests
             timer.Start();
         }
 
+        /// <summary> The first control of that type below parent, depth first, that matches. </summary>
         public static T Find<T>(Control parent, Func<T, bool> match = null) where T : Control
         {
-            return parent.Controls.OfType<T>().First(c => match == null || match(c));
+            return All(parent).OfType<T>().First(c => match == null || match(c));
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }

@@ -2,8 +2,10 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using BaseFunction;
+using Covert;
 using LansaTec;
 using Telerik.WinControls.UI;
 using Xunit;
@@ -166,7 +168,19 @@ namespace Tests
                 Assert.Equal(about.AssemblyFileVersion, version.Text);
                 Assert.NotEmpty(version.Text);
                 Assert.Equal(ConfigDfn.strExpiredTime, ((Label)MyBase.GetControlInstance(about, "labelExpiryDateValue", about)).Text);
-                Assert.Equal("生成授权请求文件", ((RadButton)MyBase.GetControlInstance(about, "rbtnCreateRequest", about)).Text);
+                RadButton request = (RadButton)MyBase.GetControlInstance(about, "rbtnCreateRequest", about);
+                Assert.Equal("生成授权请求文件", request.Text);
+
+                string key = Path.Combine(Path.GetTempPath(), "Request.key");
+                File.Delete(key);
+                Dialogs.Answer(save =>
+                {
+                    Dialogs.Answer(done => done.Close());
+                    Dialogs.Find<ComboBox>(save, c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = key;
+                    save.AcceptButton.PerformClick();
+                });
+                request.PerformClick();
+                Assert.Equal(GetSystemInfo.GetCode1() + GetSystemInfo.GetCode2() + Environment.NewLine, File.ReadAllText(key));
             }
         }
     }
