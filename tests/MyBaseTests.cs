@@ -25,8 +25,11 @@ namespace Tests
         [Fact]
         public void KillSoftwareEndsEveryProcessOfThatName()
         {
-            Process sleeper = Process.Start("sleep", "60");
-            MyBase.KillSoftware("SLEEP");
+            // A copy of sleep under a name of its own, so that no other process is touched.
+            string program = Path.Combine(Path.GetTempPath(), "plcsleeper");
+            File.Copy("/bin/sleep", program, true);
+            Process sleeper = Process.Start(program, "60");
+            MyBase.KillSoftware("PLCSLEEPER");
             Assert.True(sleeper.WaitForExit(5000));
         }
 
