@@ -45,13 +45,12 @@ static int trimmed_equal(const char *b, const char *e, const char *name)
     return (size_t)(e - b) == n && strncasecmp(b, name, n) == 0;
 }
 
-/* Where things are in an INI text: the key's line, the end of the section's last entry, and
+/* Where things are in an INI text: the key's value, the end of the section's last entry, and
    whether the section is there at all. */
 struct place {
     int section_found, key_found;
     size_t after_equals;         /* the rest of the key's line after '=', up to its line end */
     size_t line_end;
-    size_t value_start, value_end;
     size_t insert_at;            /* just after the section's last non-blank line */
 };
 
@@ -77,10 +76,6 @@ static struct place find(const char *text, size_t len, const char *section, cons
                 pl.key_found = 1;
                 pl.after_equals = eq + 1 - text;
                 pl.line_end = ce;
-                pl.value_start = eq + 1 - text;
-                pl.value_end = ce;
-                while (pl.value_start < ce && isspace((unsigned char)text[pl.value_start])) pl.value_start++;
-                while (pl.value_end > pl.value_start && isspace((unsigned char)text[pl.value_end - 1])) pl.value_end--;
             }
         }
         start = next;
@@ -95,7 +90,12 @@ static char *lookup(const char *section, const char *key, const char *path)
     char *text = read_file(path, &len);
     struct place pl = find(text, len, section, key);
     char *value = NULL;
-    if (pl.key_found) value = strndup(text + pl.value_start, pl.value_end - pl.value_start);
+    if (pl.key_found) {
+        size_t b = pl.after_equals, e = pl.line_end;
+        while (b < e && isspace((unsigned char)text[b])) b++;
+        while (e > b && isspace((unsigned char)text[e - 1])) e--;
+        value = strndup(text + b, e - b);
+    }
     free(text);
     return value;
 }
