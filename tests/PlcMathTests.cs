@@ -68,6 +68,9 @@ namespace Tests
             Assert.Equal(7.0, MyMath.GetMax(new[] { 3.0, 7.0, -2.0 }));
             Assert.Equal(-2.0, MyMath.GetMin(new[] { 3.0, 7.0, -2.0 }));
             Assert.Equal(-9999.0, MyMath.GetMax(new double[0]));
+            Assert.Equal(9999.0, MyMath.GetMin(new double[0]));
+            Assert.Equal(-10000.0, MyMath.GetMax(new[] { -10000.0, -20000.0 }));
+            Assert.Equal(10000.0, MyMath.GetMin(new[] { 10000.0, 20000.0 }));
             Assert.Equal(new ushort[] { 0x4241, 0x43 }, MyMath.GetushortsFromValue(Encoding.ASCII.GetBytes("ABC")));
             Assert.Equal(new short[] { 1, 0 }, MyMath.GetshortsFromValue(1));
         }

@@ -8,13 +8,11 @@ namespace BaseFunction
         /// <summary> 获取最大值 </summary>
         public static double GetMax(double[] Datas)
         {
-            // An empty array returns this sentinel, and any value below it is never returned as
-            // the maximum. A null array shows a message box and also returns it.
+            // An empty array returns this sentinel. A null array shows a message box and also returns it.
             double MaxVal = -9999.0;
             try
             {
-                // A single element is returned as is, so it can come out below -9999.
-                if (Datas.Length == 1) return Datas[0];
+                if (Datas.Length > 0) MaxVal = Datas[0];
 
                 for (int i = 0; i < Datas.Length; i++)
                 {
@@ -31,12 +29,11 @@ namespace BaseFunction
         /// <summary> 获取最小值 </summary>
         public static double GetMin(double[] Datas)
         {
-            // Mirror of GetMax: an empty array returns 9999, and no value above 9999 is ever
-            // reported as the minimum.
+            // Mirror of GetMax: an empty array returns 9999.
             double MinVal = 9999.0;
             try
             {
-                if (Datas.Length == 1) return Datas[0];
+                if (Datas.Length > 0) MinVal = Datas[0];
 
                 for (int i = 0; i < Datas.Length; i++)
                 {
