@@ -83,6 +83,8 @@ namespace Tests
             Assert.Equal("Value", set.Columns[1].ColumnName);
             Assert.Equal("1", set.Rows[0][1]);
             Assert.Equal("", set.Rows[1][1]);
+            grid.AllowUserToAddRows = false;
+            Assert.Equal(2, ConvertBase.GetDataTableFromDataGridView(grid).Rows.Count);
 
             ListBox list = new ListBox();
             list.Items.AddRange(new object[] { "a", 2 });

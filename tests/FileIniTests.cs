@@ -41,6 +41,8 @@ namespace Tests
             Assert.False(FileIni.ReadBool(path, "A", "name"));
             Assert.False(FileIni.isFileOccupied(path));
             Assert.True(FileIni.isFileOccupied(path + ".missing"));
+            // A running program's own file can't be opened for writing: it is in use.
+            Assert.True(FileIni.isFileOccupied("/proc/self/exe"));
         }
     }
 }

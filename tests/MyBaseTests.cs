@@ -68,6 +68,7 @@ namespace Tests
             form.Controls.Add(new Button { Name = "ok" });
 
             Assert.Same(deep, MyBase.GetControlInstance(form, "deep", form));
+            Assert.Same(panel, MyBase.GetControlInstance(form, "panel", form));
             Assert.Null(MyBase.GetControlInstance(form, "none", form));
             Assert.NotNull(MyBase.GetChildControl(form, "ok"));
             Assert.Null(MyBase.GetChildControl(form, "deep"));
@@ -100,9 +101,24 @@ namespace Tests
                 rtb.Select(6, 1);
                 Assert.Equal(Color.Green.ToArgb(), rtb.SelectionColor.ToArgb());
                 Assert.Contains("--读取失败", log.ToString());
+
+                // From a worker thread the status text is set on the UI thread and the line is still traced.
+                using (Form form = new Form())
+                {
+                    StatusStrip strip = new StatusStrip();
+                    strip.Items.Add(MyBase.rleMessage);
+                    form.Controls.Add(strip);
+                    form.Show();
+                    Control.CheckForIllegalCrossThreadCalls = true;
+                    System.Threading.Tasks.Task.Run(() => MyBase.TraceWriteLine("worker")).Wait();
+                    Application.DoEvents();
+                    Assert.Contains("--worker", log.ToString());
+                    Assert.Equal("worker", MyBase.rleMessage.Text);
+                }
             }
             finally
             {
+                Control.CheckForIllegalCrossThreadCalls = false;
                 Trace.Listeners.Remove(listener);
                 MyBase.rleMessage = null;
             }
@@ -141,6 +157,7 @@ namespace Tests
         {
             Assert.Equal(("hi", Color.Blue.ToArgb()), Write(rtb => RichTextUnit.SetText(rtb, "hi", Color.Blue, true)));
             Assert.Equal(("<a>t</a>\n", Color.Blue.ToArgb()), Write(rtb => RichTextUnit.SetXmlText(rtb, "<a>t</a>")));
+            Assert.Equal("x=1\n", Write(rtb => RichTextUnit.SetXmlText(rtb, "x=1")).Item1);
             Assert.Equal(("%G1", Color.Red.ToArgb()), Write(rtb => RichTextUnit.SetCNCText(rtb, "%G1")));
         }
 

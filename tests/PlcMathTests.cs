@@ -48,6 +48,8 @@ namespace Tests
             Assert.Equal(-1, PlcMath.GetS7WordData(buffer, 5, 0));
             Assert.Equal(-1, PlcMath.GetPlcSingleS7(buffer, 2, 0, true));
             Assert.False(PlcMath.GetS7BoolBit(0xFF, 8));
+            Assert.False(PlcMath.GetPlcBit(buffer, 5, 0, 0));
+            Assert.False(PlcMath.GetPlcBitH2Low(buffer, 5, 0, 0));
         }
 
         [Fact]
@@ -65,6 +67,8 @@ namespace Tests
             Assert.Equal("\u0012\u0034", MyMath.GetPlcString(reply, 0, 0, 1));
             Assert.Equal(-1, MyMath.GetPlcData(reply, 8));
             Assert.Equal(-1, MyMath.GetPlcData(reply, 1, 2));
+            Assert.False(MyMath.GetPlcBit(reply, 8, 0, 0));
+            Assert.False(MyMath.GetPlcBitH2Low(reply, 8, 0, 0));
             Assert.Equal(7.0, MyMath.GetMax(new[] { 3.0, 7.0, -2.0 }));
             Assert.Equal(-2.0, MyMath.GetMin(new[] { 3.0, 7.0, -2.0 }));
             Assert.Equal(-9999.0, MyMath.GetMax(new double[0]));

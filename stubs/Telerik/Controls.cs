@@ -5,7 +5,17 @@ using System.Windows.Forms;
 namespace Telerik.WinControls
 {
     /// <summary> A piece of a control's surface that shows text, such as a status-bar item. </summary>
-    public class RadElement : ToolStripStatusLabel { }
+    public class RadElement : ToolStripStatusLabel
+    {
+        /// <summary> Null until the element is placed on a control. </summary>
+        public ComponentThemableElementTree ElementTree => Owner == null ? null : new ComponentThemableElementTree { Control = Owner };
+    }
+
+    /// <summary> Where an element is placed: Control is the control that hosts it. </summary>
+    public class ComponentThemableElementTree
+    {
+        public Control Control { get; set; }
+    }
 }
 
 namespace Telerik.WinControls.UI

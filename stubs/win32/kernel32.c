@@ -164,7 +164,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
 }
 
 /* Opens the file for reading and writing; -1 (HFILE_ERROR) when it can't. */
-long _lopen(const char *path, int mode)
+int _lopen(const char *path, int mode)
 {
     char *p = unix_path(path);
     int fd = open(p, O_RDWR);

@@ -76,7 +76,7 @@ namespace BaseFunction
                 dt.Columns.Add(dc);
             }
             //添加列值
-            for (int i = 0; i < dv.Rows.Count-1; i++)
+            for (int i = 0; i < dv.Rows.Count - (dv.NewRowIndex >= 0 ? 1 : 0); i++)
             {
                 DataRow dr = dt.NewRow();
                 for (int j = 0; j < dv.Columns.Count; j++)
@@ -102,7 +102,7 @@ namespace BaseFunction
             }
 
             //向表里添加数据（从第0行开始）
-            for (int i = 0; i < ucgrd.Rows.Count; i++)
+            for (int i = 0; i < ucgrd.Rows.Count - (ucgrd.NewRowIndex >= 0 ? 1 : 0); i++)
             {
                 //定义行，将该行数据导入表中
                 DataRow dr = _dataTable.NewRow();

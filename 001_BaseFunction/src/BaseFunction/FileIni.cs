@@ -18,7 +18,7 @@ namespace BaseFunction
         public const int OF_READWRITE = 2;
         public const int OF_SHARE_DENY_NONE = 0x40;
         [DllImport("kernel32.dll")]
-        public static extern IntPtr _lopen(string lpPathName, int iReadWrite);
+        public static extern int _lopen(string lpPathName, int iReadWrite);
         [DllImport("kernel32.dll")]
         public static extern bool CloseHandle(IntPtr hObject);
 
@@ -46,7 +46,8 @@ namespace BaseFunction
         {
             if (!File.Exists(path))
                 return true;
-            IntPtr vHandle = _lopen(path, OF_READWRITE | OF_SHARE_DENY_NONE);
+            // _lopen returns a 32-bit handle; widening it keeps -1 equal to HFILE_ERROR in 64-bit.
+            IntPtr vHandle = new IntPtr(_lopen(path, OF_READWRITE | OF_SHARE_DENY_NONE));
             if (vHandle == HFILE_ERROR)
             {
                 return true;

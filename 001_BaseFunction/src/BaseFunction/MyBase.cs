@@ -17,8 +17,8 @@ namespace BaseFunction
     {
 
         /// <summary>
-        /// Optional status-bar element; when set, TraceWriteLine mirrors every logged line into it,
-        /// so it must be assigned from the UI thread's owner before use.
+        /// Optional status-bar element; when set, TraceWriteLine mirrors every logged line into it
+        /// on the thread of the control that hosts it.
         /// </summary>
         public static RadLabelElement rleMessage;
         #region Win API部分
@@ -76,10 +76,9 @@ namespace BaseFunction
         public static void KillSoftware(string strSoftwareName)
         {
             System.Diagnostics.Process[] prs = System.Diagnostics.Process.GetProcesses();
-            try
+            foreach (Process pr in prs)
             {
-
-                foreach (Process pr in prs)
+                try
                 {
 
                     // Names are compared case-insensitively and without the ".exe" suffix, since
@@ -90,11 +89,11 @@ namespace BaseFunction
                         pr.Kill();
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                // One failure stops the loop, so instances after the failing one are left running.
-                MyBase.TraceWriteLine("Kill " + strSoftwareName + " Failed: " + ex.ToString()); ;
+                catch (Exception ex)
+                {
+                    // A failure is logged and the loop goes on with the next process.
+                    MyBase.TraceWriteLine("Kill " + strSoftwareName + " Failed: " + ex.ToString()); ;
+                }
             }
         }
 
@@ -149,18 +148,17 @@ namespace BaseFunction
                 curCon = (System.Windows.Forms.Control)myEnum.Current;
 
                 // Containers are searched depth-first before their own name is checked, so a
-                // container whose name matches is only returned if none of its children match and
-                // it has no children.
+                // container whose name matches is returned only if none of its children match.
                 if (curCon.HasChildren == true)
                 {
                     o = MyBase.GetControlInstance(curCon, strControlName, mainForm);
-                    if (o == null)
+                    if (o == null && curCon.Name != strControlName)
                     {
                         continue;
                     }
                     // First match in depth-first order wins; duplicate names deeper in an earlier
                     // branch shadow later ones.
-                    return o;
+                    return o ?? curCon;
                 }
                 if (curCon.Name == strControlName)
                 {
@@ -282,12 +280,11 @@ namespace BaseFunction
                         RichTextUnit.SetText(RTB, " " + System.Environment.NewLine, color);
                     else
                         RichTextUnit.SetText(RTB, strTemp, color);
-                    // Above 2000 lines the first half of the characters is cut away; Cut also puts
-                    // that text on the clipboard.
+                    // Above 2000 lines the first half of the characters is removed.
                     if (RTB.Lines.Length > 2000)
                     {
                         RTB.Select(0, RTB.TextLength / 2);
-                        RTB.Cut();
+                        RTB.SelectedText = "";
                     }
                     RTB.ScrollToCaret();
                 }));
@@ -301,9 +298,13 @@ namespace BaseFunction
             // Logging must never throw into the caller, so all errors are swallowed.
             try
             {
-                // Sets Text from the calling thread with no marshaling.
-                if (rleMessage != null)
-                    rleMessage.Text = str;
+                // Text is set on the thread that owns the control hosting the status element.
+                RadLabelElement label = rleMessage;
+                Control host = label?.ElementTree?.Control;
+                if (host != null && host.InvokeRequired)
+                    host.BeginInvoke(new EventHandler(delegate { label.Text = str; }));
+                else if (label != null)
+                    label.Text = str;
 
                 //将运行信息写日志
                 System.Diagnostics.Trace.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "--" + str);//打印日志信息
@@ -439,9 +440,8 @@ namespace BaseFunction
             cancelbtn.Parent = objform;
             cancelbtn.Text = btnName3;
             cancelbtn.DialogResult = DialogResult.Cancel;
-            // AcceptButton is assigned three times; only this last assignment holds, so Enter
-            // triggers Cancel.
-            objform.AcceptButton = cancelbtn;
+            // Enter chooses the first button.
+            objform.AcceptButton = okbtn;
             try
             {
                 // Focus starts on the first button.

@@ -290,7 +290,7 @@ namespace BaseFunction
         public static bool GetPlcBit(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = GetPlcBit(Data, index);
+            bool On = Data != -1 && GetPlcBit(Data, index);
 
             return On;
         }
@@ -299,7 +299,7 @@ namespace BaseFunction
         public static bool GetPlcBitH2Low(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = GetPlcBitH2Low(Data, index);
+            bool On = Data != -1 && GetPlcBitH2Low(Data, index);
 
             return On;
         }

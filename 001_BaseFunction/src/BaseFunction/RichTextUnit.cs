@@ -73,13 +73,15 @@ namespace BaseFunction
                             break;
                         case '=':
                             // An '=' followed by a quote is written as one bold black "=\"" pair,
-                            // and the quote is consumed here.
-                            if (strText[i + 1] == '\"')
+                            // and the quote is consumed here; any other '=' is written as it is.
+                            if (i + 1 < strText.Length && strText[i + 1] == '\"')
                             {
                                 SetFont(m_RichTextBox, Color.Black, true, Size);
                                 m_RichTextBox.SelectedText = "=" + "\"".ToString();
                                 i++;
                             }
+                            else
+                                m_RichTextBox.SelectedText = strText[i].ToString();
                             break;
                         case '\"':
                             SetFont(m_RichTextBox, Color.Blue, false, Size);
@@ -97,12 +99,14 @@ namespace BaseFunction
                             break;
                         case '\r':
                             // "\r\n" is written as one unit so no empty line is left between its
-                            // two characters.
-                            if (strText[i + 1] == '\n')
+                            // two characters; a lone '\r' is written as it is.
+                            if (i + 1 < strText.Length && strText[i + 1] == '\n')
                             {
                                 m_RichTextBox.SelectedText = "\r\n";
                                 i++;
                             }
+                            else
+                                m_RichTextBox.SelectedText = strText[i].ToString();
                             break;
                         default:
                             m_RichTextBox.SelectedText = strText[i].ToString();

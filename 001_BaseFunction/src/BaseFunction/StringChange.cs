@@ -34,13 +34,13 @@ namespace BaseFunction
 
         /// <summary>
         /// Spaces are removed first, so "0A 1B" and "0A1B" both give {0x0A, 0x1B}. Each
-        /// two-character pair is parsed as base 16.
+        /// two-character pair is parsed as base 16; an odd last digit is a byte of its own.
         /// </summary>
         public static byte[] HexStrTorbytes(string strHex)
         {
             strHex = strHex.Replace(" ", "");
             if ((strHex.Length % 2) != 0)
-                strHex += " ";
+                strHex = strHex.Insert(strHex.Length - 1, "0");
             byte[] returnBytes = new byte[strHex.Length / 2];
             for (int i = 0; i < returnBytes.Length; i++)
                 returnBytes[i] = Convert.ToByte(strHex.Substring(i * 2, 2), 16);

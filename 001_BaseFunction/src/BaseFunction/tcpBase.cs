@@ -33,12 +33,13 @@ namespace BaseFunction
 
             string stch;
             // The output is matched against English and Chinese ping text; any other wording falls
-            // through and the raw output is returned.
-            if (str.Contains("(0% loss)") || str.Contains("(0% 丢失)")) stch = "连接"; //如果有 0% lost 换成中文
+            // through and the raw output is returned. An unreachable reply counts as received, so
+            // it is checked before the zero-loss text.
+            if (str.Contains("Destination host unreachable.")) stch = "无法到达目的主机";
+            else if (str.Contains("(0% loss)") || str.Contains("(0% 丢失)")) stch = "连接"; //如果有 0% lost 换成中文
             else if (str.Contains("Request timed out") || str.Contains("请求超时")) stch = "超时";
             else if (str.Contains("Unknown host") || str.Contains("无法解析主机")) stch = "无法解析主机";
             else if (str.Contains("请求找不到主机")) stch = "请求找不到主机";
-            else if (str.Contains("Destination host unreachable.")) stch = "无法到达目的主机";
             else stch = str;
 
             pro.Close();
