@@ -600,14 +600,13 @@ namespace LansaTec
                 if (strAddr[0] == SignalTypeDfn.String)
                 {
                     string iAddr = strAddr[1];
-                    // The -1 returned for a bad length becomes 65535 here, and because a ushort is
-                    // never below zero, iLength >= 0 is always true.
-                    ushort iLength =(ushort)GetIntFromString(strAddr[2]);
+                    // A bad length gives -1 and no read is issued.
+                    int iLength = GetIntFromString(strAddr[2]);
 
                     if (!string.IsNullOrEmpty(iAddr) && iLength >= 0)
                     {
                         string strData = "";
-                        if (HslSiemensS7Obj.ReadString(iAddr, iLength, out strData))
+                        if (HslSiemensS7Obj.ReadString(iAddr, (ushort)iLength, out strData))
                         {
                             strData = strData.Replace('\0', ' ');
                             return (strData);

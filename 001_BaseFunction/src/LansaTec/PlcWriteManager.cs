@@ -69,8 +69,11 @@ namespace LansaTec
         }
         public void RemoveQueueTop()
         {
-            if (LstPLcWrite != null && LstPLcWrite.Count > 0)
-            { LstPLcWrite.RemoveAt(0); }
+            lock (this)
+            {
+                if (LstPLcWrite != null && LstPLcWrite.Count > 0)
+                { LstPLcWrite.RemoveAt(0); }
+            }
         }
         public void InsertQueue(PlcWriteObj data)
         {
