@@ -30,8 +30,8 @@ namespace PLCModule
         public static ModbusTcpNet busTcpClient = null;
 
         /// <summary>
-        /// Set only by ConnectPlc on a success or failure result and cleared by ClosePlc. An
-        /// exception during connect leaves it at its previous value.
+        /// Set by ConnectPlc on success; cleared when ConnectPlc closes the old client and by
+        /// ClosePlc.
         /// </summary>
         public static bool bConnected = false;
 
@@ -53,6 +53,7 @@ namespace PLCModule
             // Close any previous client first, so its socket is released before the static field
             // is overwritten by the new instance.
             busTcpClient?.ConnectClose();
+            bConnected = false;
 
             // The third argument is the station number, parsed from strMac as a decimal byte. Text
             // that is not a number from 0 to 255 throws here, before the try block, so the
@@ -71,8 +72,7 @@ namespace PLCModule
             try
             {
                 // ConnectServer reports failure through the result rather than by throwing. The
-                // catch below handles only exceptions, and in that case bConnected keeps its old
-                // value.
+                // catch below handles only exceptions, and in that case bConnected stays false.
                 OperateResult connect = busTcpClient.ConnectServer();
                 if (connect.IsSuccess)
                 {
@@ -148,8 +148,8 @@ namespace PLCModule
 
         /// <summary>
         /// Fixed 200-byte buffer shared by both ReadDatas overloads. It is never reallocated, so a
-        /// reply longer than 200 bytes makes BlockCopy throw. That is caught, logged, and false is
-        /// returned. A shorter reply overwrites only its own length and leaves the remaining bytes
+        /// reply longer than 200 bytes makes BlockCopy throw in the overload without a caller's
+        /// array. That is caught, logged, and false is returned. A shorter reply overwrites only its own length and leaves the remaining bytes
         /// from earlier reads in place.
         /// </summary>
         private static byte[] MB_ReadData = new byte[200];
@@ -438,10 +438,9 @@ namespace PLCModule
                 OperateResult<byte[]> read = busTcpClient.Read(startAddress, length);
                 if (read.IsSuccess)
                 {
-                    // Also updates the shared buffer, so ReadDataBytes reflects this read too. The
-                    // 200-byte limit applies here as well, and an oversized reply throws before
-                    // plcDatas is assigned.
-                    Buffer.BlockCopy(read.Content, 0, MB_ReadData, 0, read.Content.Length);
+                    // Also updates the shared buffer, so ReadDataBytes reflects this read too, as
+                    // far as its 200 bytes go; plcDatas gets the whole reply.
+                    Buffer.BlockCopy(read.Content, 0, MB_ReadData, 0, Math.Min(read.Content.Length, MB_ReadData.Length));
 
                     plcDatas = new byte[read.Content.Length];
                     Buffer.BlockCopy(read.Content, 0, plcDatas, 0, read.Content.Length);

@@ -43,6 +43,7 @@ namespace PLCModule
         {
             // Release the old socket before the field is replaced.
             siemensTcpNet?.ConnectClose();
+            bConnected = false;
 
             // The PLC model is fixed when the object is built. Only the IP address is set
             // afterwards, and it must be set before ConnectServer.
@@ -51,8 +52,8 @@ namespace PLCModule
 
             try
             {
-                // Failure comes back in the result. bConnected changes only on a returned result,
-                // not when an exception is thrown.
+                // Failure comes back in the result. When an exception is thrown, bConnected stays
+                // false.
                 OperateResult connect = siemensTcpNet.ConnectServer();
 
                 if (connect.IsSuccess)
