@@ -149,8 +149,8 @@ namespace PLCModule
         /// <summary>
         /// Fixed 200-byte buffer shared by both ReadDatas overloads. It is never reallocated, so a
         /// reply longer than 200 bytes makes BlockCopy throw in the overload without a caller's
-        /// array. That is caught, logged, and false is returned. A shorter reply overwrites only its own length and leaves the remaining bytes
-        /// from earlier reads in place.
+        /// array. That is caught, logged, and false is returned. A shorter reply overwrites only
+        /// its own length and leaves the remaining bytes from earlier reads in place.
         /// </summary>
         private static byte[] MB_ReadData = new byte[200];
         /// <summary>
