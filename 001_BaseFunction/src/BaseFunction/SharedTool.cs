@@ -99,7 +99,7 @@ namespace BaseFunction
         /// </summary>
         /// <param name="hToken"></param>
         /// <returns></returns>
-        [DllImport("Advapi32.DLL", SetLastError = true)]
+        [DllImport("Advapi32.DLL")]
         private static extern bool ImpersonateLoggedOnUser(IntPtr hToken);
 
         /// <summary>
