@@ -143,17 +143,15 @@ namespace BaseFunction
         private static string ReadWholeString(string path, string section, string key)
         {
             System.Text.StringBuilder temp = new System.Text.StringBuilder(255);
+            // Values are truncated to 254 characters by the 255-char buffer; a missing key yields
+            // an empty string.
             GetPrivateProfileString(section, key, "", temp, 255, path);
             return temp.ToString();
         }
 
         public static string ReadString(string path, string section, string key)
         {
-            System.Text.StringBuilder temp = new System.Text.StringBuilder(255);
-            // Values are truncated to 254 characters by the 255-char buffer; a missing key yields
-            // an empty string.
-            GetPrivateProfileString(section, key, "", temp, 255, path);
-            string strValue = temp.ToString();
+            string strValue = ReadWholeString(path, section, key);
             string[] infos = strValue.Split(';');
             string strInfo = "";
             if (infos.Length > 0)
