@@ -91,7 +91,7 @@ namespace Tests
             Assert.Equal(new[] { "a", "2" }, ConvertBase.GetStringsFromListBox(list));
             ComboBox combo = new ComboBox();
             combo.Items.Add("c");
-            Assert.Equal(new[] { "c" }, ConvertBase.GetStringsFromListBox(combo));
+            Assert.Equal(new[] { "c" }, ConvertBase.GetStringsFromComboBox(combo));
             ListView view = new ListView();
             view.Items.Add("old");
             ConvertBase.AddStringsToListView(view, new[] { "p", "q" });

@@ -140,7 +140,7 @@ namespace BaseFunction
         }
 
         /// <summary> get all strings in the ComboBox. </summary>
-        public static string[] GetStringsFromListBox(ComboBox mComboBox)
+        public static string[] GetStringsFromComboBox(ComboBox mComboBox)
         {
             string[] str;
             int i;

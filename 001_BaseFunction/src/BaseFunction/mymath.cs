@@ -243,31 +243,31 @@ namespace BaseFunction
 
         public static ushort[] GetushortsFromValue(byte[] Value)
         {
-            ushort[] ao;
+            ushort[] ushorts;
             byte[] buffer1 = Value;
             // Pairs are read in machine order (little-endian on Windows): {0x01, 0x02} gives
             // 0x0201.
             int num = buffer1.Length / 2;
             if ((buffer1.Length % 2) == 0)
             {
-                ao = new ushort[num];
+                ushorts = new ushort[num];
                 for (int j = 0; j < buffer1.Length; j += 2)
                 {
-                    ao[j / 2] = BitConverter.ToUInt16(buffer1,j);
+                    ushorts[j / 2] = BitConverter.ToUInt16(buffer1,j);
                 }
             }
             else
             {
-                ao = new ushort[(buffer1.Length / 2) + 1];
+                ushorts = new ushort[(buffer1.Length / 2) + 1];
                 for (int n = 0; n < (buffer1.Length - 1); n += 2)
                 {
-                    ao[n / 2] = BitConverter.ToUInt16(buffer1, n);
+                    ushorts[n / 2] = BitConverter.ToUInt16(buffer1, n);
                 }
                 // An odd trailing byte fills the low half of one extra element: 3 bytes give 2
                 // values.
-                ao[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
+                ushorts[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
             }
-            return ao;
+            return ushorts;
         }
 
         public static ushort[] GetushortsFromValue(string Value)
@@ -295,28 +295,28 @@ namespace BaseFunction
 
         public static short[] GetshortsFromValue(byte[] Value)
         {
-            short[] ao;
+            short[] shorts;
             byte[] buffer1 = Value;
             int num = buffer1.Length / 2;
             if ((buffer1.Length % 2) == 0)
             {
-                ao = new short[num];
+                shorts = new short[num];
                 for (int j = 0; j < buffer1.Length; j += 2)
                 {
-                    ao[j / 2] = BitConverter.ToInt16(buffer1, j);
+                    shorts[j / 2] = BitConverter.ToInt16(buffer1, j);
                 }
             }
             else
             {
-                ao = new short[(buffer1.Length / 2) + 1];
+                shorts = new short[(buffer1.Length / 2) + 1];
                 // Same packing as the ushort version but signed; an odd last byte stays 0-255.
                 for (int n = 0; n < (buffer1.Length - 1); n += 2)
                 {
-                    ao[n / 2] = BitConverter.ToInt16(buffer1, n);
+                    shorts[n / 2] = BitConverter.ToInt16(buffer1, n);
                 }
-                ao[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
+                shorts[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
             }
-            return ao;
+            return shorts;
         }
 
         public static short[] GetshortsFromValue(string Value)

@@ -16,6 +16,6 @@ namespace LansaTec
         /// Modbus站号
         /// </summary>
         public static string strMac = FileIni.ReadString(ConfigDfn.strConfigFile, Section, "Station");
-        public static bool bPositiveAequence = FileIni.ReadBool(ConfigDfn.strConfigFile, Section, "PositiveSequence");
+        public static bool bPositiveSequence = FileIni.ReadBool(ConfigDfn.strConfigFile, Section, "PositiveSequence");
     }
 }

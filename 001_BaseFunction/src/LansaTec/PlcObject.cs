@@ -437,7 +437,7 @@ namespace LansaTec
         {
             try
             {
-                PositiveSequence = ConfigPlc.bPositiveAequence;
+                PositiveSequence = ConfigPlc.bPositiveSequence;
 
                 // Convert accepts the boxed int of GetAddr_W and the boxed ushort of WriteIntoPLC.
                 if (Convert.ToInt32(StartAddr) > 0)
@@ -465,7 +465,7 @@ namespace LansaTec
         {
             try
             {
-                PositiveSequence = ConfigPlc.bPositiveAequence;
+                PositiveSequence = ConfigPlc.bPositiveSequence;
                 if (Convert.ToUInt16(StartAddr) > 0)
                 {
                     if (ConfigPlc.PlcType == ConfigDfn.MODBUS_TCP_PLC)
@@ -520,7 +520,7 @@ namespace LansaTec
 
                 // The boxed int from GetAddr_W is converted by the float overload, so this path
                 // reaches WriteFloat.
-                return WritePlcValue(StartAddr, Value, ConfigPlc.bPositiveAequence);
+                return WritePlcValue(StartAddr, Value, ConfigPlc.bPositiveSequence);
             }
             catch (Exception ex)
             {
@@ -599,21 +599,21 @@ namespace LansaTec
 
                 if (strAddr[0] == SignalTypeDfn.String)
                 {
-                    string iAddr = strAddr[1];
+                    string s7Addr = strAddr[1];
                     // A bad length gives -1 and no read is issued.
                     int iLength = GetIntFromString(strAddr[2]);
 
-                    if (!string.IsNullOrEmpty(iAddr) && iLength >= 0)
+                    if (!string.IsNullOrEmpty(s7Addr) && iLength >= 0)
                     {
                         string strData = "";
-                        if (HslSiemensS7Obj.ReadString(iAddr, (ushort)iLength, out strData))
+                        if (HslSiemensS7Obj.ReadString(s7Addr, (ushort)iLength, out strData))
                         {
                             strData = strData.Replace('\0', ' ');
                             return (strData);
                         }
                         else
                         {
-                            MyBase.TraceWriteLine("读PLC读地址" + iAddr + "失败！");
+                            MyBase.TraceWriteLine("读PLC读地址" + s7Addr + "失败！");
                             return "";
                         }
                        

@@ -33,7 +33,7 @@ namespace LansaTec
                 return _this;
             }
         }
-        List<PlcWriteObj> LstPLcWrite = new List<PlcWriteObj>();
+        List<PlcWriteObj> LstPlcWrite = new List<PlcWriteObj>();
 
         public PlcWriteManager()
         {
@@ -48,19 +48,19 @@ namespace LansaTec
         {
             try
             {
-                PlcWriteObj errTagObj = null;
+                PlcWriteObj plcWriteObj = null;
                 // Uses the same lock as InsertQueue and isExitData, so reading index 0 and
                 // removing it happen as one step against concurrent inserts.
                 lock (this)
                 {
-                    if (LstPLcWrite != null && LstPLcWrite.Count > 0)
+                    if (LstPlcWrite != null && LstPlcWrite.Count > 0)
                     {
-                        errTagObj = new PlcWriteObj();
-                        errTagObj = LstPLcWrite[0];
-                        LstPLcWrite.RemoveAt(0);
+                        plcWriteObj = new PlcWriteObj();
+                        plcWriteObj = LstPlcWrite[0];
+                        LstPlcWrite.RemoveAt(0);
                     }
                 }
-                return errTagObj;
+                return plcWriteObj;
             }
             catch
             {
@@ -71,8 +71,8 @@ namespace LansaTec
         {
             lock (this)
             {
-                if (LstPLcWrite != null && LstPLcWrite.Count > 0)
-                { LstPLcWrite.RemoveAt(0); }
+                if (LstPlcWrite != null && LstPlcWrite.Count > 0)
+                { LstPlcWrite.RemoveAt(0); }
             }
         }
         public void InsertQueue(PlcWriteObj data)
@@ -80,7 +80,7 @@ namespace LansaTec
             lock (this)
             {
                 // Appending here and removing index 0 keeps first-in-first-out order.
-                LstPLcWrite.Add(data);
+                LstPlcWrite.Add(data);
             }
         }
         public bool isExitData()
@@ -89,7 +89,7 @@ namespace LansaTec
             {
                 // This is only a snapshot. Another thread may change the count right after, so
                 // OutQueue can still return null.
-                return LstPLcWrite.Count > 0;
+                return LstPlcWrite.Count > 0;
             }
         }
 
