@@ -59,7 +59,7 @@ namespace PLCModule
             // that is not a number from 0 to 255 throws here, before the try block, so the
             // exception reaches the caller and no dialog is shown. By then the old client is
             // already closed.
-            busTcpClient = new ModbusTcpNet(IP, (int)uintPort, Convert.ToByte(strMac));
+            busTcpClient = new ModbusTcpNet(IP, uintPort, Convert.ToByte(strMac));
             // Addresses passed to the read and write helpers are taken as zero-based. Changing
             // this shifts every address by one on the device.
             busTcpClient.AddressStartWithZero = true;

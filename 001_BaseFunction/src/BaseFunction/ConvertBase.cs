@@ -72,7 +72,7 @@ namespace BaseFunction
             for (int i = 0; i < dv.Columns.Count; i++)
             {
                 dc = new DataColumn();
-                dc.ColumnName = dv.Columns[i].HeaderText.ToString();
+                dc.ColumnName = dv.Columns[i].HeaderText;
                 dt.Columns.Add(dc);
             }
             //添加列值
@@ -178,7 +178,7 @@ namespace BaseFunction
                 {
                     // Spaces are skipped, and any non-hex character counts as digit 0 rather than
                     // failing. More than four digits wrap silently: "12345" gives 0x2345.
-                    if (s[i] != ' ') ret = (ushort)(ret * 16 + (ushort)HexStringToHex(s, i));
+                    if (s[i] != ' ') ret = (ushort)(ret * 16 + HexStringToHex(s, i));
                 }
                 return ret;
             }
@@ -319,7 +319,7 @@ namespace BaseFunction
 
                 for (int i = 0; i < nCount; i++)
                 {
-                    value = (byte)(value * 16 + (byte)HexStringToHex(str1, i));
+                    value = (byte)(value * 16 + HexStringToHex(str1, i));
                 }
                 return value;
             }

@@ -77,7 +77,7 @@ namespace BaseFunction
                             if (i + 1 < strText.Length && strText[i + 1] == '\"')
                             {
                                 SetFont(m_RichTextBox, Color.Black, true, Size);
-                                m_RichTextBox.SelectedText = "=" + "\"".ToString();
+                                m_RichTextBox.SelectedText = "=\"";
                                 i++;
                             }
                             else

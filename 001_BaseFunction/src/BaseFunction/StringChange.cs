@@ -235,16 +235,16 @@ namespace BaseFunction
         /// Swaps each 16-bit half and then exchanges the halves, e.g. 0x12345678 -&gt; 0x78563412.
         /// The 0xffff masks drop the sign bits of the short results.
         /// </summary>
-        public static int SwapInt32(this int n) { return (int)((SwapInt16((short)n) & 0xffff) << 16) | (SwapInt16((short)(n >> 16)) & 0xffff); }
+        public static int SwapInt32(this int n) { return ((SwapInt16((short)n) & 0xffff) << 16) | (SwapInt16((short)(n >> 16)) & 0xffff); }
 
-        public static uint SwapUInt32(this uint n) { return (uint)((SwapUInt16((ushort)n) & 0xffffu) << 16) | (SwapUInt16((ushort)(n >> 16)) & 0xffffu); }
+        public static uint SwapUInt32(this uint n) { return ((SwapUInt16((ushort)n) & 0xffffu) << 16) | (SwapUInt16((ushort)(n >> 16)) & 0xffffu); }
 
         /// <summary>
         /// Same pattern as SwapInt32, applied to the two 32-bit halves.
         /// </summary>
-        public static long SwapInt64(this long n) { return (long)((SwapInt32((int)n) & 0xffffffffL) << 32) | (SwapInt32((int)(n >> 32)) & 0xffffffffL); }
+        public static long SwapInt64(this long n) { return ((SwapInt32((int)n) & 0xffffffffL) << 32) | (SwapInt32((int)(n >> 32)) & 0xffffffffL); }
 
-        public static ulong SwapUInt64(this ulong n) { return (ulong)((SwapUInt32((uint)n) & 0xffffffffUL) << 32) | (SwapUInt32((uint)(n >> 32)) & 0xffffffffUL); }
+        public static ulong SwapUInt64(this ulong n) { return ((SwapUInt32((uint)n) & 0xffffffffUL) << 32) | (SwapUInt32((uint)(n >> 32)) & 0xffffffffUL); }
     }
 
     public class ImageDfn

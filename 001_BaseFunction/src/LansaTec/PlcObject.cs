@@ -801,7 +801,7 @@ namespace LansaTec
                 {
                     if (HslSiemensS7Obj.bConnected)
                     {
-                        bool bRet = HslSiemensS7Obj.WriteByte(Addr.ToString(), data);
+                        bool bRet = HslSiemensS7Obj.WriteByte(Addr, data);
                         if(!bRet)
                         {
                             MyBase.TraceWriteLine("写入PLC失败：地址为：" + Addr + "; 值为：" + data.ToString());
@@ -850,7 +850,7 @@ namespace LansaTec
             {
                 if (HslSiemensS7Obj.bConnected)
                 {
-                    return HslSiemensS7Obj.WriteFloat(StartAddrName, (float)Value);
+                    return HslSiemensS7Obj.WriteFloat(StartAddrName, Value);
                 }
             }
             catch (Exception ex)
@@ -867,7 +867,7 @@ namespace LansaTec
             {
                 if (HslSiemensS7Obj.bConnected)
                 {
-                    return HslSiemensS7Obj.WriteDouble(StartAddrName, (double)Value);
+                    return HslSiemensS7Obj.WriteDouble(StartAddrName, Value);
                 }
             }
             catch (Exception ex)
