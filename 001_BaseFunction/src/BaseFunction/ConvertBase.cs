@@ -29,8 +29,7 @@ namespace BaseFunction
             MemoryStream ms = new MemoryStream(byteArrayIn); //输入流
             // The stream is left open because GDI+ keeps reading from it for the life of the
             // Image; disposing it here would break later use of the returned image.
-            Image returnImage = Image.FromStream(ms);
-            return returnImage;
+            return Image.FromStream(ms);
         }
 
         /// <summary> 将十六进制字符串转换为字节串 </summary>
@@ -460,7 +459,7 @@ namespace BaseFunction
                 }
                 else
                 {
-                    int y, flag = d, n = 0;
+                    int y, n = 0;
                     for (int i = d; i >= 8; i /= 8)
                     {
                         n++;
@@ -499,7 +498,7 @@ namespace BaseFunction
                 }
                 else
                 {
-                    int y, flag = d, n = 0;
+                    int y, n = 0;
                     for (int i = d; i >= 16; i /= 16)
                     {
                         n++;
@@ -562,8 +561,7 @@ namespace BaseFunction
             /// </summary>
             public static int XtoD(string instr)
             {
-                int senDec = Convert.ToInt32(instr, 16);
-                return senDec;
+                return Convert.ToInt32(instr, 16);
             }
         }
     }

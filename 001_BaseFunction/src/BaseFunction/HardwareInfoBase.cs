@@ -12,7 +12,7 @@ namespace BaseFunction
         /// </summary>
         public static long GetHardDiskSpace(string str_HardDiskName)
         {
-            long totalSize = new long();
+            long totalSize = 0;
             // DriveInfo names look like "C:\", so "C" becomes "C:\"; the match is case-sensitive,
             // so "c" finds nothing.
             str_HardDiskName = str_HardDiskName + ":\\";
@@ -29,7 +29,7 @@ namespace BaseFunction
         }
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
         {
-            long freeSpace = new long();
+            long freeSpace = 0;
             str_HardDiskName = str_HardDiskName + ":\\";
             System.IO.DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
             foreach (System.IO.DriveInfo drive in drives)

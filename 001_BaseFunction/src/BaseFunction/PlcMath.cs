@@ -101,8 +101,7 @@ namespace BaseFunction
                 int High = (DataAddr - startAddr) * 2;
                 int Low = (DataAddr - startAddr) * 2 + 1;
 
-                int Result = byteData[High] * 256 + byteData[Low];
-                return Result;
+                return byteData[High] * 256 + byteData[Low];
             }
             catch { return -1; }
         }
@@ -191,9 +190,7 @@ namespace BaseFunction
                 int High = DataAddr * 2;
                 int Low = DataAddr * 2 + 1;
 
-                int Result = byteData[High] * 256 + byteData[Low];
-
-                return Result;
+                return byteData[High] * 256 + byteData[Low];
             }
             catch { return -1; }
         }
@@ -230,9 +227,7 @@ namespace BaseFunction
                 int High = (DataAddr - startAddr) * 2;
                 int Low = (DataAddr - startAddr) * 2 + 1;
 
-                int Result = byteData[High] * 256 + byteData[Low];
-
-                return Result;
+                return byteData[High] * 256 + byteData[Low];
             }
             catch { return -1; }
         }
@@ -290,18 +285,14 @@ namespace BaseFunction
         public static bool GetPlcBit(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = Data != -1 && GetPlcBit(Data, index);
-
-            return On;
+            return Data != -1 && GetPlcBit(Data, index);
         }
 
         /// <summary> 获取PLC的位地址信号 </summary>
         public static bool GetPlcBitH2Low(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = Data != -1 && GetPlcBitH2Low(Data, index);
-
-            return On;
+            return Data != -1 && GetPlcBitH2Low(Data, index);
         }
 
         /// <summary> 获取PLC的Float型数据, 倒序按小端格式读取 </summary> 

@@ -53,9 +53,7 @@ namespace BaseFunction
         /// </summary>
         public static string Binary2HexString(string strerjinzhi)
         {
-            string strHex = "";
-            strHex = String.Format("{0:x}", Convert.ToInt32(strerjinzhi, 2));
-            return strHex;
+            return String.Format("{0:x}", Convert.ToInt32(strerjinzhi, 2));
         }
 
         /// <summary>

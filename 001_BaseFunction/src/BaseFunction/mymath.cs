@@ -63,9 +63,7 @@ namespace BaseFunction
                 int Low = DataAddr * 2 + 9 + 1;
 
                 // Unsigned 0-65535, so -1 always means failure.
-                int Result = byteData[High] * 256 + byteData[Low];
-
-                return Result;
+                return byteData[High] * 256 + byteData[Low];
             }
             catch { return -1; }
         }
@@ -85,9 +83,7 @@ namespace BaseFunction
                 int High = (DataAddr - startAddr) * 2 + 9;
                 int Low = (DataAddr - startAddr) * 2 + 9 + 1;
 
-                int Result = byteData[High] * 256 + byteData[Low];
-
-                return Result;
+                return byteData[High] * 256 + byteData[Low];
             }
             catch { return -1; }
         }
@@ -151,18 +147,14 @@ namespace BaseFunction
         public static bool GetPlcBit(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = Data != -1 && GetPlcBit(Data, index);
-
-            return On;
+            return Data != -1 && GetPlcBit(Data, index);
         }
 
         /// <summary> 获取PLC的位地址信号 </summary>
         public static bool GetPlcBitH2Low(byte[] byteData, int DataAddr, int index, int startAddr)
         {
             int Data = GetPlcData(byteData, DataAddr, startAddr);
-            bool On = Data != -1 && GetPlcBitH2Low(Data, index);
-
-            return On;
+            return Data != -1 && GetPlcBitH2Low(Data, index);
         }
 
         /// <summary> 获取PLC的Float型数据, 倒序按小端格式读取 </summary> 
@@ -244,28 +236,26 @@ namespace BaseFunction
         public static ushort[] GetushortsFromValue(byte[] Value)
         {
             ushort[] ushorts;
-            byte[] buffer1 = Value;
             // Pairs are read in machine order (little-endian on Windows): {0x01, 0x02} gives
             // 0x0201.
-            int num = buffer1.Length / 2;
-            if ((buffer1.Length % 2) == 0)
+            if ((Value.Length % 2) == 0)
             {
-                ushorts = new ushort[num];
-                for (int j = 0; j < buffer1.Length; j += 2)
+                ushorts = new ushort[Value.Length / 2];
+                for (int j = 0; j < Value.Length; j += 2)
                 {
-                    ushorts[j / 2] = BitConverter.ToUInt16(buffer1,j);
+                    ushorts[j / 2] = BitConverter.ToUInt16(Value, j);
                 }
             }
             else
             {
-                ushorts = new ushort[(buffer1.Length / 2) + 1];
-                for (int n = 0; n < (buffer1.Length - 1); n += 2)
+                ushorts = new ushort[(Value.Length / 2) + 1];
+                for (int n = 0; n < (Value.Length - 1); n += 2)
                 {
-                    ushorts[n / 2] = BitConverter.ToUInt16(buffer1, n);
+                    ushorts[n / 2] = BitConverter.ToUInt16(Value, n);
                 }
                 // An odd trailing byte fills the low half of one extra element: 3 bytes give 2
                 // values.
-                ushorts[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
+                ushorts[Value.Length / 2] = Value[Value.Length - 1];
             }
             return ushorts;
         }
@@ -275,46 +265,41 @@ namespace BaseFunction
             // Encoding.Default is the system ANSI code page, so the same text can give different
             // bytes on machines with other locales.
             byte[] buffer = System.Text.Encoding.Default.GetBytes(Value);
-            ushort[] ushorts = MyMath.GetushortsFromValue(buffer);
-            return ushorts;
+            return MyMath.GetushortsFromValue(buffer);
         }
 
         public static ushort[] GetushortsFromValue(float Value)
         {
             byte[] buffer = BitConverter.GetBytes(Value);
-            ushort[] ushorts = MyMath.GetushortsFromValue(buffer);
-            return ushorts;
+            return MyMath.GetushortsFromValue(buffer);
         }
 
         public static ushort[] GetushortsFromValue(double Value)
         {
             byte[] buffer = BitConverter.GetBytes(Value);
-            ushort[] ushorts = MyMath.GetushortsFromValue(buffer);
-            return ushorts;
+            return MyMath.GetushortsFromValue(buffer);
         }
 
         public static short[] GetshortsFromValue(byte[] Value)
         {
             short[] shorts;
-            byte[] buffer1 = Value;
-            int num = buffer1.Length / 2;
-            if ((buffer1.Length % 2) == 0)
+            if ((Value.Length % 2) == 0)
             {
-                shorts = new short[num];
-                for (int j = 0; j < buffer1.Length; j += 2)
+                shorts = new short[Value.Length / 2];
+                for (int j = 0; j < Value.Length; j += 2)
                 {
-                    shorts[j / 2] = BitConverter.ToInt16(buffer1, j);
+                    shorts[j / 2] = BitConverter.ToInt16(Value, j);
                 }
             }
             else
             {
-                shorts = new short[(buffer1.Length / 2) + 1];
+                shorts = new short[(Value.Length / 2) + 1];
                 // Same packing as the ushort version but signed; an odd last byte stays 0-255.
-                for (int n = 0; n < (buffer1.Length - 1); n += 2)
+                for (int n = 0; n < (Value.Length - 1); n += 2)
                 {
-                    shorts[n / 2] = BitConverter.ToInt16(buffer1, n);
+                    shorts[n / 2] = BitConverter.ToInt16(Value, n);
                 }
-                shorts[buffer1.Length / 2] = buffer1[buffer1.Length - 1];
+                shorts[Value.Length / 2] = Value[Value.Length - 1];
             }
             return shorts;
         }
@@ -322,29 +307,25 @@ namespace BaseFunction
         public static short[] GetshortsFromValue(string Value)
         {
             byte[] buffer = System.Text.Encoding.Default.GetBytes(Value);
-            short[] shorts = MyMath.GetshortsFromValue(buffer);
-            return shorts;
+            return MyMath.GetshortsFromValue(buffer);
         }
 
         public static short[] GetshortsFromValue(int Value)
         {
             byte[] buffer = BitConverter.GetBytes(Value);
-            short[] shorts = MyMath.GetshortsFromValue(buffer);
-            return shorts;
+            return MyMath.GetshortsFromValue(buffer);
         }
 
         public static short[] GetshortsFromValue(float Value)
         {
             byte[] buffer = BitConverter.GetBytes(Value);
-            short[] shorts = MyMath.GetshortsFromValue(buffer);
-            return shorts;
+            return MyMath.GetshortsFromValue(buffer);
         }
 
         public static short[] GetshortsFromValue(double Value)
         {
             byte[] buffer = BitConverter.GetBytes(Value);
-            short[] shorts = MyMath.GetshortsFromValue(buffer);
-            return shorts;
+            return MyMath.GetshortsFromValue(buffer);
         }
 
     }

@@ -217,8 +217,7 @@ namespace LansaTec
                 {
                     // Any parse failure or overflow maps to -1, so a configured value of -1 cannot
                     // be told apart from an error.
-                    int iData = System.Convert.ToInt32(strInput, 10);
-                    return (iData);
+                    return System.Convert.ToInt32(strInput, 10);
                 }
                 catch
                 {
@@ -282,8 +281,7 @@ namespace LansaTec
 
                     if (iAddr >= 0)
                     {
-                        int iData = PlcMath.GetPlcData(GetPlcReadDatas(), iAddr, PlcAddrSetup.StartAddr);
-                        return (iData);
+                        return PlcMath.GetPlcData(GetPlcReadDatas(), iAddr, PlcAddrSetup.StartAddr);
                     }
                 }
 
@@ -672,8 +670,7 @@ namespace LansaTec
                     
                     if (iAddr >= 0)
                     {
-                        byte bData = PlcMath.GetS7ByteData(GetPlcReadDatas(), iAddr, int.Parse(PlcAddrSetup.S7ReadOffsetAddr));
-                        return bData;
+                        return PlcMath.GetS7ByteData(GetPlcReadDatas(), iAddr, int.Parse(PlcAddrSetup.S7ReadOffsetAddr));
                     }
                 }
 
@@ -746,8 +743,7 @@ namespace LansaTec
                     {
                         // The final false sets the byte order handed to PlcMath for the float
                         // decode.
-                        float fData = PlcMath.GetPlcSingleS7(GetPlcReadDatas(), iAddr, int.Parse( PlcAddrSetup.S7ReadOffsetAddr),false);
-                        return (fData);
+                        return PlcMath.GetPlcSingleS7(GetPlcReadDatas(), iAddr, int.Parse( PlcAddrSetup.S7ReadOffsetAddr),false);
                     }
                 }
 
@@ -1158,11 +1154,10 @@ namespace LansaTec
                                             break;
                                         }
                                     case "string":
-                                        int length = data.WriteLength;
                                         // WriteLength keeps -1 from the PlcWriteObj constructor
                                         // unless the queue insert overload that takes a length was
                                         // used.
-                                        WritePlcValue(Convert.ToUInt16(data.WriteAddr), data.WriteValue.ToString(), length, true);
+                                        WritePlcValue(Convert.ToUInt16(data.WriteAddr), data.WriteValue.ToString(), data.WriteLength, true);
                                         break;
                                 }
 
@@ -1232,8 +1227,7 @@ namespace LansaTec
                                         }
 
                                     case "string":
-                                        int length = data.WriteLength;
-                                        S7WritePlcValue(sS7WriteAddr, ((string)data.WriteValue), length, true);
+                                        S7WritePlcValue(sS7WriteAddr, ((string)data.WriteValue), data.WriteLength, true);
                                         break;
                                 }
 

@@ -55,7 +55,6 @@ namespace LansaTec
                 {
                     if (LstPlcWrite != null && LstPlcWrite.Count > 0)
                     {
-                        plcWriteObj = new PlcWriteObj();
                         plcWriteObj = LstPlcWrite[0];
                         LstPlcWrite.RemoveAt(0);
                     }
