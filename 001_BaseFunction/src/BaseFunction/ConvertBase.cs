@@ -133,7 +133,7 @@ namespace BaseFunction
 
             for (i = 0; i < mListBox.Items.Count; i++)
             {
-                str[i] = mListBox.Items[i].ToString(); ;
+                str[i] = mListBox.Items[i].ToString();
             }
             return str;
         }
@@ -147,7 +147,7 @@ namespace BaseFunction
 
             for (i = 0; i < mComboBox.Items.Count; i++)
             {
-                str[i] = mComboBox.Items[i].ToString(); ;
+                str[i] = mComboBox.Items[i].ToString();
             }
             return str;
         }

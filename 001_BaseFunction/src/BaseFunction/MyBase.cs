@@ -92,7 +92,7 @@ namespace BaseFunction
                 catch (Exception ex)
                 {
                     // A failure is logged and the loop goes on with the next process.
-                    MyBase.TraceWriteLine("Kill " + strSoftwareName + " Failed: " + ex.ToString()); ;
+                    MyBase.TraceWriteLine("Kill " + strSoftwareName + " Failed: " + ex.ToString());
                 }
             }
         }

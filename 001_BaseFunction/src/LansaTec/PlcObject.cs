@@ -122,7 +122,7 @@ namespace LansaTec
 
                 int iLength = GetIntFromString(strAddr[2]);
                 if (-1 == iLength)
-                    Console.WriteLine("获取PLC写地址Index或长度出错：名字=" + strName + ", 地址=" + strAddr[1]);;
+                    Console.WriteLine("获取PLC写地址Index或长度出错：名字=" + strName + ", 地址=" + strAddr[1]);
 
                 return (iLength);
             }
